@@ -46,6 +46,8 @@ namespace USTToolPro.ViewModels
 
         public ICommand ExportCommand { get; }
 
+        public ICommand LizenzCommand { get; }
+
 
         /// <summary>
         /// Each command creates a new view instance, so returning to a view starts it fresh.
@@ -95,6 +97,11 @@ namespace USTToolPro.ViewModels
                 new RelayCommand(x =>
                     CurrentView =
                         new Views.EinstellungenView());
+
+            LizenzCommand =
+                new RelayCommand(x =>
+                    CurrentView =
+                        new Views.LizenzView());
 
             // The traffic-light status is computed once at startup with the standard filter. Data
             // changed later does not update it unless FinanzStatus is set again.

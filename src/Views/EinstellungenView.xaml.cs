@@ -282,6 +282,11 @@ namespace USTToolPro.Views
             }
         }
 
+        private void Firmendaten_Click(object sender, RoutedEventArgs e)
+        {
+            new SetupView().ShowDialog();
+        }
+
         private void LizenzImportieren_Click(object sender, RoutedEventArgs e)
         {
             var dialog = new OpenFileDialog();
