@@ -218,6 +218,9 @@ namespace USTToolPro.Services
                     anzahlMonate,
                     2);
 
+            analyse.EmpfohleneSteuerruecklage =
+                kennzahlen.EmpfohleneSteuerruecklage;
+
             analyse.MonatlicheSteuerbelastung =
                 Math.Round(
                     kennzahlen.EmpfohleneSteuerruecklage /

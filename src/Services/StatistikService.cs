@@ -90,30 +90,19 @@ namespace USTToolPro.Services
                     }
                 };
 
+            // One slice per category: the paid business expenses of the analysis period, summed by
+            // their gross amount.
             daten.AusgabenPieSeries =
-                new ISeries[]
-                {
-                    new PieSeries<double>
+                new AusgabenService().Laden()
+                    .Where(x => x.Bezahlt && !x.Privat &&
+                                x.Datum >= analyse.ZeitraumVon && x.Datum <= analyse.ZeitraumBis)
+                    .GroupBy(x => x.Kategorie)
+                    .Select(g => (ISeries)new PieSeries<decimal>
                     {
-                        Name = "Steuern",
-                        Values = new[] { 4200.0 }
-                    },
-                    new PieSeries<double>
-                    {
-                        Name = "Miete",
-                        Values = new[] { 1800.0 }
-                    },
-                    new PieSeries<double>
-                    {
-                        Name = "Versicherungen",
-                        Values = new[] { 950.0 }
-                    },
-                    new PieSeries<double>
-                    {
-                        Name = "Sonstiges",
-                        Values = new[] { 2350.0 }
-                    }
-                };
+                        Name = g.Key,
+                        Values = new[] { g.Sum(x => x.Brutto) }
+                    })
+                    .ToArray();
 
             daten.TopAusgabenSeries =
                 new ISeries[]
