@@ -178,7 +178,7 @@ namespace USTToolPro.Services
 
             analyse.ZukuenftigeFixkosten =
                 Math.Round(
-                    analyse.MonatlicheFixkosten *
+                    analyse.FixkostenProMonat *
                     verbleibendeMonate,
                     2);
 

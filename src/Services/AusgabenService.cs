@@ -55,7 +55,7 @@ VALUES
     @Bemerkung
 )";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 // Dates are stored as yyyy-MM-dd text. In this form, sorting the strings also
@@ -223,7 +223,7 @@ Privat=@Privat,
 Bemerkung=@Bemerkung
 WHERE Id=@Id";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue(
@@ -295,7 +295,7 @@ WHERE Id=@Id";
                 string sql =
                     "DELETE FROM Ausgaben WHERE Id=@Id";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue(

@@ -52,7 +52,7 @@ VALUES
 
 ";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(
                         sql,
                         conn);
@@ -216,7 +216,7 @@ WHERE Id=@Id
 
         ";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue(
@@ -279,7 +279,7 @@ WHERE Id=@Id
                 string sql =
                     "DELETE FROM Einnahmen WHERE Id=@Id";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(
                         sql,
                         conn);

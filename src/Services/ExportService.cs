@@ -35,8 +35,8 @@ namespace USTToolPro.Services
                     // of the current culture.
                     csv.AppendLine(
                         $"{einnahme.Datum:dd.MM.yyyy};" +
-                        $"{einnahme.Rechnungsnummer};" +
-                        $"{einnahme.Kunde};" +
+                        $"{Feld(einnahme.Rechnungsnummer)};" +
+                        $"{Feld(einnahme.Kunde)};" +
                         $"{einnahme.Netto};" +
                         $"{einnahme.Steuersatz};" +
                         $"{einnahme.Bezahlt}");
@@ -49,8 +49,8 @@ namespace USTToolPro.Services
                 {
                     csv.AppendLine(
                         $"{einnahme.Datum:dd.MM.yyyy};" +
-                        $"{einnahme.Rechnungsnummer};" +
-                        $"{einnahme.Kunde};" +
+                        $"{Feld(einnahme.Rechnungsnummer)};" +
+                        $"{Feld(einnahme.Kunde)};" +
                         $"{einnahme.Brutto};" +
                         $"{einnahme.Netto};" +
                         $"{einnahme.Umsatzsteuer};" +
@@ -77,20 +77,32 @@ namespace USTToolPro.Services
             {
                 csv.AppendLine(
                     $"{ausgabe.Datum:dd.MM.yyyy};" +
-                    $"{ausgabe.Belegnummer};" +
-                    $"{ausgabe.Lieferant};" +
-                    $"{ausgabe.Kategorie};" +
-                    $"{ausgabe.Beschreibung};" +
+                    $"{Feld(ausgabe.Belegnummer)};" +
+                    $"{Feld(ausgabe.Lieferant)};" +
+                    $"{Feld(ausgabe.Kategorie)};" +
+                    $"{Feld(ausgabe.Beschreibung)};" +
                     $"{ausgabe.Brutto};" +
                     $"{ausgabe.Netto};" +
                     $"{ausgabe.Vorsteuer};" +
                     $"{ausgabe.Steuersatz};" +
                     $"{ausgabe.Bezahlt};" +
                     $"{ausgabe.Privat};" +
-                    $"{ausgabe.Bemerkung}");
+                    $"{Feld(ausgabe.Bemerkung)}");
             }
 
             File.WriteAllText(dateipfad, csv.ToString(), Encoding.UTF8);
+        }
+
+        /// <summary>
+        /// A text that holds a semicolon, a quote or a line break goes in quotes, its quotes
+        /// doubled, so it stays one field; ImportService reads it back.
+        /// </summary>
+        private static string Feld(string text)
+        {
+            if (text == null || text.IndexOfAny(new[] { ';', '"', '\r', '\n' }) < 0)
+                return text;
+
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
         }
     }
 }

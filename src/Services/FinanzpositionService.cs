@@ -49,7 +49,7 @@ VALUES
     @MwStSatz
 )";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 SetzeParameter(cmd, position);
@@ -161,7 +161,7 @@ Abrechnungstag=@Abrechnungstag,
 MwStSatz=@MwStSatz
 WHERE Id=@Id";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 SetzeParameter(cmd, position);
@@ -187,7 +187,7 @@ WHERE Id=@Id";
                 string sql =
                     "DELETE FROM Finanzpositionen WHERE Id=@Id";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue(

@@ -29,7 +29,7 @@ Steuernummer=@Steuernummer,
 UStIdNr=@UStIdNr
 WHERE Id=1";
 
-                SQLiteCommand cmd =
+                using SQLiteCommand cmd =
                     new SQLiteCommand(sql, conn);
 
                 cmd.Parameters.AddWithValue(

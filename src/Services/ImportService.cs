@@ -106,12 +106,13 @@ namespace USTToolPro.Services
         /// </summary>
         private List<CsvZeile> LeseZeilen(string dateipfad, params string[] spalten)
         {
-            string[] zeilen = File.ReadAllLines(dateipfad, Encoding.UTF8);
+            List<(int Nummer, string[] Felder)> saetze =
+                LeseSaetze(File.ReadAllText(dateipfad, Encoding.UTF8));
 
-            if (zeilen.Length == 0)
+            if (saetze.Count == 0)
                 throw new InvalidDataException("Die CSV-Datei ist leer.");
 
-            string[] kopf = zeilen[0].Split(';');
+            string[] kopf = saetze[0].Felder;
 
             foreach (string spalte in spalten)
             {
@@ -122,15 +123,73 @@ namespace USTToolPro.Services
 
             List<CsvZeile> liste = new List<CsvZeile>();
 
-            for (int i = 1; i < zeilen.Length; i++)
+            for (int i = 1; i < saetze.Count; i++)
             {
-                if (string.IsNullOrWhiteSpace(zeilen[i]))
+                if (saetze[i].Felder.Length == 1 && string.IsNullOrWhiteSpace(saetze[i].Felder[0]))
                     continue;
 
-                liste.Add(new CsvZeile(i + 1, kopf, zeilen[i].Split(';')));
+                liste.Add(new CsvZeile(saetze[i].Nummer, kopf, saetze[i].Felder));
             }
 
             return liste;
+        }
+
+        /// <summary>
+        /// Splits the text into records of fields, each with the number of the line it starts on.
+        /// A field that begins with a quote runs to its closing quote and may hold semicolons and
+        /// line breaks; "" in it stands for one quote, as ExportService writes it.
+        /// </summary>
+        private static List<(int Nummer, string[] Felder)> LeseSaetze(string text)
+        {
+            List<(int Nummer, string[] Felder)> saetze = new List<(int Nummer, string[] Felder)>();
+            List<string> felder = new List<string>();
+            StringBuilder feld = new StringBuilder();
+            bool inAnfuehrung = false;
+            int zeile = 1;
+            int start = 1;
+
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                bool zeilenende = c == '\n' || (c == '\r' && (i + 1 == text.Length || text[i + 1] != '\n'));
+
+                if (zeilenende)
+                    zeile++;
+
+                if (inAnfuehrung)
+                {
+                    if (c != '"')
+                        feld.Append(c);
+                    else if (i + 1 < text.Length && text[i + 1] == '"')
+                        feld.Append(text[++i]);
+                    else
+                        inAnfuehrung = false;
+                }
+                else if (c == '"' && feld.Length == 0)
+                    inAnfuehrung = true;
+                else if (c == ';' || zeilenende)
+                {
+                    felder.Add(feld.ToString());
+                    feld.Clear();
+
+                    if (zeilenende)
+                    {
+                        saetze.Add((start, felder.ToArray()));
+                        felder.Clear();
+                        start = zeile;
+                    }
+                }
+                else if (c != '\r')
+                    feld.Append(c);
+            }
+
+            if (feld.Length > 0 || felder.Count > 0)
+            {
+                felder.Add(feld.ToString());
+                saetze.Add((start, felder.ToArray()));
+            }
+
+            return saetze;
         }
 
         /// <summary>

@@ -146,11 +146,24 @@ namespace USTToolPro.ViewModels
             if (dialog.ShowDialog() != true)
                 return;
 
-            // Exceptions here are not caught in this method. ExportErfolgreich runs only after the
-            // service has returned.
-            _exportService.ExportiereEinnahmen(
-                dialog.FileName,
-                ExportAlsNetto);
+            // A failed export, such as a locked file, shows its message as the status.
+            // ExportErfolgreich runs only after the service has returned.
+            try
+            {
+                _exportService.ExportiereEinnahmen(
+                    dialog.FileName,
+                    ExportAlsNetto);
+            }
+            catch (Exception ex)
+            {
+                ExportStatus =
+                    "Fehler beim Export";
+
+                ExportStatusDetails =
+                    ex.Message;
+
+                return;
+            }
 
             ExportErfolgreich(
                 "Einnahmen",
@@ -172,9 +185,22 @@ namespace USTToolPro.ViewModels
             if (dialog.ShowDialog() != true)
                 return;
 
-            _exportService.ExportiereAusgaben(
-                dialog.FileName,
-                ExportAlsNetto);
+            try
+            {
+                _exportService.ExportiereAusgaben(
+                    dialog.FileName,
+                    ExportAlsNetto);
+            }
+            catch (Exception ex)
+            {
+                ExportStatus =
+                    "Fehler beim Export";
+
+                ExportStatusDetails =
+                    ex.Message;
+
+                return;
+            }
 
             ExportErfolgreich(
                 "Ausgaben",

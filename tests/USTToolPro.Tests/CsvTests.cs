@@ -106,6 +106,28 @@ namespace USTToolPro.Tests
         }
 
         [Fact]
+        public void Ausgaben_TextMitSemikolonAnfuehrungszeichenUndZeilenumbruch_BleibtEinFeld()
+        {
+            new AusgabenService().Speichern(new Ausgabe
+            {
+                Datum = new DateTime(2024, 3, 1), Belegnummer = "B-8", Lieferant = "Meier; Söhne",
+                Kategorie = "Büro", Beschreibung = "Toner \"XL\"", Brutto = 119m, Netto = 100m,
+                Vorsteuer = 19m, Steuersatz = 19, Bezahlt = false, Bemerkung = "Teil 1\r\nTeil 2"
+            });
+
+            new ExportService().ExportiereAusgaben(_datei, false);
+
+            List<Ausgabe> importiert = new ImportService().ImportiereAusgaben(_datei, false);
+
+            Assert.Equal(2, importiert.Count);
+            Ausgabe a = importiert[1];
+            Assert.Equal("Meier; Söhne", a.Lieferant);
+            Assert.Equal("Toner \"XL\"", a.Beschreibung);
+            Assert.Equal(119m, a.Brutto);
+            Assert.Equal("Teil 1\r\nTeil 2", a.Bemerkung);
+        }
+
+        [Fact]
         public void FehlendeSpalteOderUngueltigerWert_NenntSieInDerMeldung()
         {
             new ExportService().ExportiereEinnahmen(_datei, true);
