@@ -156,12 +156,7 @@ namespace USTToolPro.ViewModels
             }
             catch (Exception ex)
             {
-                ExportStatus =
-                    "Fehler beim Export";
-
-                ExportStatusDetails =
-                    ex.Message;
-
+                ExportFehlgeschlagen(ex);
                 return;
             }
 
@@ -193,18 +188,23 @@ namespace USTToolPro.ViewModels
             }
             catch (Exception ex)
             {
-                ExportStatus =
-                    "Fehler beim Export";
-
-                ExportStatusDetails =
-                    ex.Message;
-
+                ExportFehlgeschlagen(ex);
                 return;
             }
 
             ExportErfolgreich(
                 "Ausgaben",
                 dialog.FileName);
+        }
+
+        private void ExportFehlgeschlagen(
+            Exception ex)
+        {
+            ExportStatus =
+                "Fehler beim Export";
+
+            ExportStatusDetails =
+                ex.Message;
         }
 
         private void ExportErfolgreich(
